@@ -1,0 +1,11 @@
+namespace TORVIRIA
+{
+    public class Paypal
+    {
+        public Paypal() { 
+
+        }
+
+        
+    }
+}
