@@ -276,6 +276,13 @@ namespace TORVIRIA
         private System.Collections.ArrayList Qty;
         public int max;
 
+        public enum InputType
+        {
+            INSERT = 0,
+            INCREMENT = 1,
+            DECREMENT = 2
+        }
+
         public ShoppingCart()
         {
             Reset();

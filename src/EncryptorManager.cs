@@ -1,0 +1,9 @@
+namespace TORVIRIA
+{
+    public class EncryptorManager : SecurityManager
+    {
+        public EncryptorManager()
+        {
+        }
+    }
+}
