@@ -62,9 +62,21 @@ namespace TORVIRIA
 
         public void SplitingMath(ArrayList equation, string data) {
             int i = 0;
+            string str = "";
             while (i < data.Length) { 
+                if (char.IsDigit(data[i]) || data[i] == '.')
+                    str += data[i].ToString();
+                else{
+                    if (str != "")
+                        equation.Add(str);
+                    str = "";
+                    if (data[i] != ' ')
+                        equation.Add(data[i].ToString());
+                }
                 i++;
             }
+            if (str != "")
+                equation.Add(str);
         }
 
         public ArrayList ServerDateFormat(string date) {
@@ -497,16 +509,16 @@ namespace TORVIRIA
         }
 
         private string FindSymbol(char p){
-            if(p == '\"')return "&#34";
-            else if(p == '#')return "&#35";
-            else if(p == '&')return "&#38";
-            else if(p == '\'')return "&#39";
-            else if(p == '(')return "&#40";
-            else if(p == ')')return "&#41";
-            else if(p == '/')return "&#47";
-            else if(p == ';')return "&#59";
-            else if(p == '<')return "&#60";
-            else if(p == '>')return "&#62";
+            if(p == '\"')return "&#34;";
+            else if(p == '#')return "&#35;";
+            else if(p == '&')return "&#38;";
+            else if(p == '\'')return "&#39;";
+            else if(p == '(')return "&#40;";
+            else if(p == ')')return "&#41;";
+            else if(p == '/')return "&#47;";
+            else if(p == ';')return "&#59;";
+            else if(p == '<')return "&#60;";
+            else if(p == '>')return "&#62;";
             else return "";
         }
 

@@ -467,7 +467,7 @@ namespace TORVIRIA
                 Product localProduct = (Product)myProduct[i];
                 System.Collections.ArrayList productPrice = localProduct.GetPrice();
                 System.Collections.ArrayList productDiscount = localProduct.GetDiscount();
-                price += System.Convert.ToDouble(Qty[id].ToString()) * System.Convert.ToDouble(productPrice[id].ToString()) * System.Convert.ToDouble(productDiscount[id].ToString());
+                price += System.Convert.ToDouble(Qty[i].ToString()) * System.Convert.ToDouble(productPrice[id].ToString()) * System.Convert.ToDouble(productDiscount[id].ToString());
             }
             return price;
         }

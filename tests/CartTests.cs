@@ -24,6 +24,7 @@ namespace TORVIRIA.Tests
             Assert.Same(b, cart.GetSingleProduct(1));
             Assert.Equal(2, cart.GetNumberOfItems());
             Assert.Equal(5, cart.GetQty());
+            Assert.Equal(35.0, cart.GetPrice(0));
 
             cart.AddCart(a, 8, (int)ShoppingCart.InputType.INCREMENT);
             Assert.Equal(9, cart.GetSingleQtyProduct(0));

@@ -22,6 +22,21 @@ namespace TORVIRIA.Tests
         }
 
         [Fact]
+        public void SplitingMathSplitsNumbersAndSymbols()
+        {
+            ArrayList equation = new ArrayList();
+            form.SplitingMath(equation, "12+3*(4-1) / 2.5");
+            Assert.Equal(new object[] { "12", "+", "3", "*", "(", "4", "-", "1", ")", "/", "2.5" }, equation.ToArray());
+        }
+
+        [Fact]
+        public void TextConvertClosesEachCharacterReference()
+        {
+            Assert.Equal("&#35;1 &#40;1&#41;", form.TextConvert("#1") + " " + form.TextConvert("(1)"));
+            Assert.Equal("a&#60;b&#62;", form.TextConvert("a<b>"));
+        }
+
+        [Fact]
         public void DatesAreReadAndWrittenInTheirFormats()
         {
             Assert.Equal(new object[] { "31", "12", "2026" }, form.GetDateFromSQL("31/12/2026 10:00:00").ToArray());
