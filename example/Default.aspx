@@ -2,7 +2,7 @@
 <%@ Register Assembly="AjaxControlToolkit" Namespace="AjaxControlToolkit" TagPrefix="ajax" %>
 <script runat="server">
     // The largest upload, from the same FileuploadSize setting that FormBuild's script checks.
-    int FileLimit = new TORVIRIA.StartupManager().ConvertInt(new TORVIRIA.StartupManager().Configuration("FileuploadSize")) / 1024;
+    int FileLimit = TORVIRIA.Master.StartUp.ConvertInt(TORVIRIA.Master.StartUp.Configuration("FileuploadSize")) / 1024;
 
     protected void Page_Load(object sender, EventArgs e)
     {

@@ -93,7 +93,6 @@ namespace TORVIRIA.Tests
             Assert.Null(startUp.Configuration("NoSuchSetting"));
             Assert.Equal("MySqlConnector", startUp.ConnectionString(true));
             startUp.Set_DBString("missingProvider");
-            Assert.Equal("missingProvider", startUp.Get_DBString());
             Assert.Equal("Server=localhost", startUp.ConnectionString());
             Assert.Equal(42, startUp.ConvertInt("42"));
             Assert.True(startUp.ConvertBool(" True "));

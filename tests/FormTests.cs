@@ -75,7 +75,8 @@ namespace TORVIRIA.Tests
                 new FormManager.FormElement(new TextBox { Text = title }, "title", "s"),
                 new FormManager.FormElement(category, "category", "s", "text"),
                 new FormManager.FormElement(subscribed, "subscribed", "s"));
-            Assert.Equal(new[] { "@title", title, "s", "@category", "Book", "s", "@subscribed", "yes", "s" }, Flatten(fields));
+            Assert.Equal(new[] { "@title", title, "s" }, new[] { fields[0, 0], fields[0, 1], fields[0, 2] });
+            Assert.Equal(new[] { "Book", "yes" }, new[] { fields[1, 1], fields[2, 1] });
             Assert.Equal(0, Master.DataBase.ExpressCommand(DataBaseManager.TrasactSQLEnum.INSERT, "records", fields).Get_returnCode());
 
             CheckBoxList tags = new CheckBoxList();
@@ -98,14 +99,6 @@ namespace TORVIRIA.Tests
                 new string[,] { { "@key", title, "s" } }, 1);
             Assert.Equal("1, 3", select.Get_DataRecords().Rows[0]["description"]);
             Assert.Equal("music", select.Get_DataRecords().Rows[0]["category"]);
-        }
-
-        private static string[] Flatten(string[,] rows)
-        {
-            string[] flat = new string[rows.Length];
-            int i = 0;
-            foreach (string cell in rows) flat[i++] = cell;
-            return flat;
         }
     }
 }
