@@ -2,6 +2,9 @@
 <%@ Register Assembly="AjaxControlToolkit" Namespace="AjaxControlToolkit" TagPrefix="ajax" %>
 <script runat="server">
     // The largest upload, from the same FileuploadSize setting that FormBuild's script checks.
+    // The formats and folder that the server check, the client check and both uploads share.
+    const string Formats = ".pdf|.jpg|.png";
+    const string UploadDir = "uploads/";
     int FileLimit = TORVIRIA.Master.StartUp.ConvertInt(TORVIRIA.Master.StartUp.Configuration("FileuploadSize")) / 1024;
 
     protected void Page_Load(object sender, EventArgs e)
@@ -11,14 +14,14 @@
         TORVIRIA.Master.Form.SetTextBoxLengthLimit(DescriptionBox, 1000);
         PreviewScript.Text = TORVIRIA.Master.Form.SetFileUploadPreviewImage(Upload, "PreviewImage");
         FormScript.Text = TORVIRIA.Master.Form.FormBuild();
-        ClientScript.RegisterExpandoAttribute(UploadCheck.ClientID, "format", ".pdf|.jpg|.png");
+        ClientScript.RegisterExpandoAttribute(UploadCheck.ClientID, "format", Formats);
         SearchScript.Text = new TORVIRIA.SearchEngine().BuildSearchEngine(SearchBox, SearchButton,
             new string[] { "id", "title", "description" }, "suggestion");
     }
 
     protected void Save_Click(object sender, EventArgs e)
     {
-        TORVIRIA.CommandResponse response = TORVIRIA.Master.Form.FileUploadValidation(Upload, ".pdf|.jpg|.png", FileLimit);
+        TORVIRIA.CommandResponse response = TORVIRIA.Master.Form.FileUploadValidation(Upload, Formats, FileLimit);
         if (response.Get_returnCode() == (int)TORVIRIA.CommandResponse.ReturnCodeEnum.RET_SUCCESS)
         {
             string[,] fields = TORVIRIA.Master.Form.SetFormGrabberDataAccessParameters(
@@ -26,7 +29,7 @@
                 new TORVIRIA.FormManager.FormElement(DescriptionBox, "description", "s"),
                 new TORVIRIA.FormManager.FormElement(Category, "category", "s"),
                 new TORVIRIA.FormManager.FormElement(Subscribed, "subscribed", "s"),
-                new TORVIRIA.FormManager.FormElement(Upload, "file", "s", f_uploaddir: "uploads/"));
+                new TORVIRIA.FormManager.FormElement(Upload, "file", "s", f_uploaddir: UploadDir));
             response = TORVIRIA.Master.DataBase.ExpressCommand(TORVIRIA.DataBaseManager.TrasactSQLEnum.INSERT, "records", fields);
             SavedFile.Text = fields[4, 1];
         }
@@ -36,7 +39,7 @@
         if (ajaxFile != null && ajaxFile.ContentLength > 0)
         {
             AjaxControlToolkit.AjaxFileUploadEventArgs args = new AjaxControlToolkit.AjaxFileUploadEventArgs(Guid.NewGuid().ToString(), ajaxFile.FileName);
-            SavedAjaxFile.Text = TORVIRIA.Master.Form.AjaxControlToolKit_FileUpload(AjaxUpload, args, "uploads/").Get_SingleResult();
+            SavedAjaxFile.Text = TORVIRIA.Master.Form.AjaxControlToolKit_FileUpload(AjaxUpload, args, UploadDir).Get_SingleResult();
         }
     }
 </script>
