@@ -56,12 +56,9 @@ namespace TORVIRIA
         private StartupManager StartUp;
         #endregion
         #region CommandResponse Constructor
-        /// <summary>
-        /// This constructor leaves the error list null, so Add_errorStack and GenerateMessage throw
-        /// on such an instance until Set_errorStack is called.
-        /// </summary>
         public CommandResponse()
         {
+            this.c_errorStack = new List<CommandError>();
             this.StartUp = new StartupManager();
         }
 
@@ -135,7 +132,6 @@ namespace TORVIRIA
         //errors
         public void Add_errorStack(CommandError error)
         {
-            // Throws if the list was never created, as with the parameterless constructor.
             this.c_errorStack.Add(error);
         }
         public void Set_errorStack(List<CommandError> list)

@@ -108,9 +108,8 @@ namespace TORVIRIA
                     PlaceHolder = "UPDATE " + table_name + " SET " + placeHolder2 + " " + clause;
                     break;
                 case TrasactSQLEnum.DELETE:
-                    // DELETE binds only the clause values, so clause_value must not be null or
-                    // GetLength below throws.
-                    ParamPlaceholder = clause_value; // Assiging param to this string array.
+                    // DELETE binds only the clause values; a clause without values binds none.
+                    ParamPlaceholder = clause_value ?? new string[0, 3]; // Assiging param to this string array.
                     PlaceHolder = "DELETE FROM " + table_name + " " + clause;
                     break;
                 default:

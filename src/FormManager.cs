@@ -242,8 +242,8 @@ namespace TORVIRIA
 
             string savedName;
 
-            path = path + DateTime.Now.ToString("yyyyMMdd_HHmmss") + "_" + id.ToString() + "_" + fileupload.FileName;
             savedName = DateTime.Now.ToString("yyyyMMdd_HHmmss") + "_" + id.ToString() + "_" + fileupload.FileName;
+            path = path + savedName;
             try
             {
                 fileupload.PostedFile.SaveAs(path);
@@ -365,7 +365,7 @@ namespace TORVIRIA
             }
             else if (f.WebControl is DropDownList){
                 DropDownList temp = (DropDownList)f.WebControl;
-                reVal[1] = f.DataGrabType == "value" ? temp.SelectedItem.Value : temp.SelectedItem.Text;
+                reVal[1] = temp.SelectedItem == null ? "" : f.DataGrabType == "value" ? temp.SelectedItem.Value : temp.SelectedItem.Text;
             }
             else if (f.WebControl is CheckBox){
                 CheckBox temp = (CheckBox)f.WebControl;
@@ -415,7 +415,7 @@ namespace TORVIRIA
             else if (f.WebControl is FileUpload)
             {
                 FileUpload temp = (FileUpload)f.WebControl;
-                CommandResponse fileUploadRespond = FileUpload(temp, f.FileUploadDir, validate: false);
+                CommandResponse fileUploadRespond = FileUpload(temp, f.FileUploadDir);
                 reVal[1] = fileUploadRespond.Get_returnCode() == (int)CommandResponse.ReturnCodeEnum.RET_SUCCESS ? fileUploadRespond.Get_SingleResult() : "";
             }
             return reVal;
@@ -519,7 +519,7 @@ namespace TORVIRIA
             else if(p == ';')return "&#59;";
             else if(p == '<')return "&#60;";
             else if(p == '>')return "&#62;";
-            else return "";
+            else return p.ToString();
         }
 
 

@@ -11,9 +11,8 @@ namespace TORVIRIA
         }
         protected byte[] GetByteArray(string data)
         {
-            // ASCII encoding turns any character above 127 into "?", so distinct non-ASCII strings
-            // can produce the same bytes.
-            return Encoding.ASCII.GetBytes(data);
+            // UTF-8 keeps every character apart, and gives ASCII text the same bytes as before.
+            return Encoding.UTF8.GetBytes(data);
         }
     }//end of SecurityManager class
 }//end of namespace TORVIRIA

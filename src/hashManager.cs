@@ -23,7 +23,9 @@ namespace TORVIRIA
         {
             if (password == null)
                 return null;
-            var rawHash = haser.ComputeHash(GetByteArray(password));
+            byte[] rawHash;
+            // Master.Hash is shared by every request, and a hash object can't run two hashes at once.
+            lock (haser) rawHash = haser.ComputeHash(GetByteArray(password));
             return System.Convert.ToBase64String(rawHash, 0, rawHash.Length);
         }
 
@@ -31,7 +33,7 @@ namespace TORVIRIA
         {
             if (sourceData == null)
                 return null;
-            return System.Convert.ToBase64String(haser512.ComputeHash(Encoding.ASCII.GetBytes(sourceData)));
+            lock (haser512) return System.Convert.ToBase64String(haser512.ComputeHash(Encoding.UTF8.GetBytes(sourceData)));
         }
     } 
 }

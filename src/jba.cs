@@ -104,7 +104,7 @@ namespace TORVIRIA
 
                 "function JBHighlight(d, h) " +
                 "{{h = h.split(/[\\s,]+/);" +
-                "for (var i = 0; i < h.length; i++) {{h[i] = h[i].replace(/(\\s+)/, \"(<[^>]+>)*$1(<[^>]+>)*\");" +
+                "for (var i = 0; i < h.length; i++) {{h[i] = h[i].replace(/[.*+?^${{}}()|[\\]\\\\]/g, \"\\\\$&\").replace(/(\\s+)/, \"(<[^>]+>)*$1(<[^>]+>)*\");" +
                 "var p = new RegExp(\"(\" + h[i] + \")\", \"gi\");d = d.replace(p, \"<em class='JBSearchEmphasize'>$1</em>\");}}return d;}}" +
 
                 "function JBStartSearchEngine(c) {{" + list_strings[0] +
@@ -115,7 +115,7 @@ namespace TORVIRIA
                 "if (v.length == 0) return;" +
                 "$.ajax({{type: \"POST\"," +
                 "url: \"SearchEngine.aspx/ConductSearch\"," +
-                "data: \"{{ 'value' : '\" + v + \"'}}\"," +
+                "data: JSON.stringify({{value: v}})," +
                 "contentType: \"application/json; charset=utf-8\"," +
                 "dataType: \"json\"," +
                 "success: function (data) {{" +
@@ -128,7 +128,7 @@ namespace TORVIRIA
                 "if (v.length == 0) return;" +
                 "$.ajax({{type: \"POST\"," +
                 "url: \"SearchEngine.aspx/AutoCompleteSuggestions\"," +
-                "data: \"{{ 'value' : '\" + v + \"'}}\"," +
+                "data: JSON.stringify({{value: v}})," +
                 "contentType: \"application/json; charset=utf-8\"," +
                 "dataType: \"json\"," +
                 "success: function (data) {{" +
@@ -338,7 +338,7 @@ namespace TORVIRIA
         {
             string[] cc = CheckCart(newProduct);
             // A product not yet in the cart is appended, capped at max, for both insert and
-            // increment. A decrement never adds a line.
+            // increment. A decrement never adds a line, and returns false for one that isn't there.
             if (cc[0] == "false" && type != (int)InputType.DECREMENT)
             {
                 numOfItems++;
@@ -347,7 +347,7 @@ namespace TORVIRIA
                 myProduct.Add(newProduct);
                 return true;
             }
-            else
+            else if (cc[0] == "true")
             {
                 switch (type)
                 {

@@ -34,6 +34,7 @@ namespace TORVIRIA.Tests
             Assert.Equal(new[] { "false", "-1" }, cart.CheckCart(a));
             Assert.Equal(1, cart.GetNumberOfItems());
             Assert.Equal(new ArrayList { b }, (ArrayList)cart.ExportCart()[0]);
+            Assert.False(cart.AddCart(a, 1, (int)ShoppingCart.InputType.DECREMENT));
         }
 
         [Fact]

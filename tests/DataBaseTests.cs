@@ -40,6 +40,7 @@ namespace TORVIRIA.Tests
             Assert.Equal(1, delete.Get_DataRows());
             CommandResponse count = db.ExecuteQuery("SELECT COUNT(*) FROM records WHERE title='" + title + "'", DataBaseManager.TrasactSQLEnum.SCALAR);
             Assert.Equal("0", count.Get_SingleResult());
+            Assert.Equal(0, db.ExpressCommand(DataBaseManager.TrasactSQLEnum.DELETE, "records", new string[0, 3], "WHERE id < 0").Get_returnCode());
         }
 
         [Fact]
@@ -83,6 +84,9 @@ namespace TORVIRIA.Tests
             response.Add_errorStack(new CommandError(CommandResponse.StatusCodeEnum.STAT_FAIL, "worse"));
             Assert.Equal("ReturnCode=1001, StatusCode=5<br /><br />ErrorCode=1001 , ErrorMessage=bad<br />ErrorCode=1 , ErrorMessage=worse<br />",
                 response.GenerateMessage());
+            response = new CommandResponse();
+            response.Add_errorStack(new CommandError(CommandResponse.ReturnCodeEnum.RET_FAIL, "none"));
+            Assert.Equal("ReturnCode=0, StatusCode=0<br /><br />ErrorCode=1 , ErrorMessage=none<br />", response.GenerateMessage());
         }
 
         [Fact]

@@ -30,8 +30,9 @@ namespace TORVIRIA.Tests
         }
 
         [Fact]
-        public void TextConvertClosesEachCharacterReference()
+        public void TextConvertEncodesItsSymbolsAndKeepsTheRest()
         {
+            Assert.Equal("a b, c.-d", form.TextConvert("a b, c.-d"));
             Assert.Equal("&#35;1 &#40;1&#41;", form.TextConvert("#1") + " " + form.TextConvert("(1)"));
             Assert.Equal("a&#60;b&#62;", form.TextConvert("a<b>"));
         }

@@ -58,6 +58,7 @@ namespace TORVIRIA.Tests
             Assert.Contains("var v = $(\"#SearchBox\").val();", script);
             Assert.Contains("url: \"SearchEngine.aspx/ConductSearch\"", script);
             Assert.Contains("url: \"SearchEngine.aspx/AutoCompleteSuggestions\"", script);
+            Assert.Contains("data: JSON.stringify({value: v}),", script);
             Assert.Contains("JBEscape(o[i].id)", script);
             Assert.Contains("JBHighlight(JBEscape(o[i].description), v)", script);
             Assert.Contains("JBHighlight(JBEscape(o[i].suggestion), v)", script);

@@ -105,7 +105,7 @@ namespace TORVIRIA.Tests
         // Posts as BuildSearchEngine's script does.
         private static string Post(string method, string value)
         {
-            StringContent body = new StringContent("{ 'value' : '" + value + "'}", Encoding.UTF8, "application/json");
+            StringContent body = new StringContent("{\"value\":\"" + value + "\"}", Encoding.UTF8, "application/json");
             return Client.PostAsync(Site + "SearchEngine.aspx/" + method, body).Result.Content.ReadAsStringAsync().Result;
         }
 
