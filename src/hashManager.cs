@@ -33,7 +33,7 @@ namespace TORVIRIA
         {
             if (sourceData == null)
                 return null;
-            lock (haser512) return System.Convert.ToBase64String(haser512.ComputeHash(Encoding.UTF8.GetBytes(sourceData)));
+            lock (haser512) return System.Convert.ToBase64String(haser512.ComputeHash(GetByteArray(sourceData)));
         }
     } 
 }
