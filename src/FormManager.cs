@@ -52,12 +52,12 @@ namespace TORVIRIA
                 if (data[i].ToString() != breaker)
                     str += data[i].ToString();
                 else{
-                    list.Add(str.ToString());
+                    list.Add(str);
                     str = "";
                 }
             }
             if (str != "")
-                list.Add(str.ToString());
+                list.Add(str);
         }
 
         public void SplitingMath(ArrayList equation, string data) {
@@ -310,9 +310,9 @@ namespace TORVIRIA
                                                         null);
                 reVal.Set_singleResult(savedName);
             }
-            catch (Exception v )
+            catch (Exception ex)
             {
-                Master.Utility.LogException(v, "Error Uploading.");
+                Master.Utility.LogException(ex, "Error Uploading.");
                 CommandError error = new CommandError(CommandResponse.ReturnCodeEnum.UPLOAD_FAIL, "Error in FormManager, Uploading to directory: " + path);
                 reVal = new CommandResponse(CommandResponse.ReturnCodeEnum.UPLOAD_FAIL,
                                                         CommandResponse.StatusCodeEnum.STAT_FAIL,
@@ -381,10 +381,10 @@ namespace TORVIRIA
                 foreach (ListItem t in temp.Items)
                 {
                     if (!t.Selected) continue;
-                    string tmep = ", ";
+                    string separator = ", ";
                     if (counter == 1)
-                        tmep = "";
-                    reVal[1] += tmep + (f.DataGrabType == "value" ? t.Value : t.Text);
+                        separator = "";
+                    reVal[1] += separator + (f.DataGrabType == "value" ? t.Value : t.Text);
                     counter++;
                 }
                 if(reVal[1] == null)
