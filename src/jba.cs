@@ -27,7 +27,7 @@ namespace TORVIRIA
             if (!enableJson) return cr;
             // The JSON is built only when the search succeeded (return code 0). Otherwise the
             // response goes back without JSON.
-            if (cr.Get_returnCode() == 0)
+            if (cr.Get_returnCode() == (int)CommandResponse.ReturnCodeEnum.RET_SUCCESS)
             {
                 cr.Set_singleResult(ConvertSearchResponseToJson(cr.Get_DataRecords(), retrieved_columns));
             }
@@ -67,7 +67,7 @@ namespace TORVIRIA
         {
             CommandResponse cr = SearchAlgorithm(value, table, retrieved_columns, param_columns);
             if (!enableJson) return cr;
-            if(cr.Get_returnCode() == 0)
+            if(cr.Get_returnCode() == (int)CommandResponse.ReturnCodeEnum.RET_SUCCESS)
             {
                 cr.Set_singleResult(ConvertSearchResponseToJson(cr.Get_DataRecords(), retrieved_columns));
             }
@@ -154,10 +154,10 @@ namespace TORVIRIA
 
             text = SelectSingleNode(doc, text, "title", "text");
 
-            HtmlAgilityPack.HtmlNodeCollection nc1 = doc.DocumentNode.SelectNodes("//meta");
-            if (nc1 != null)
+            HtmlAgilityPack.HtmlNodeCollection nodes = doc.DocumentNode.SelectNodes("//meta");
+            if (nodes != null)
             {
-                foreach (HtmlAgilityPack.HtmlNode node in nc1)
+                foreach (HtmlAgilityPack.HtmlNode node in nodes)
                 {
                     // Only meta tags that have both a name and a content attribute add text, so
                     // charset and http-equiv tags are skipped.
@@ -202,7 +202,6 @@ namespace TORVIRIA
         {
             // A null or empty search value returns null instead of a CommandResponse.
             if (value == null || value.Length <= 0 || value == "") return null;
-            CommandResponse cr = null;
 
             string column_string = string.Join(",", retrieved_columns);
             string concat_column = string.Join(",", param_columns);
@@ -219,16 +218,15 @@ namespace TORVIRIA
             string command = "SELECT " + column_string + " FROM " + table + " WHERE MATCH(" + concat_column + ") AGAINST (@value IN BOOLEAN MODE);";
             string[,] parameters = new string[,] { { "@value", value, "s" } };
 
-            cr = Master.DataBase.ExecuteCommand(command, parameters, 1, DataBaseManager.TrasactSQLEnum.SELECT);
-            return cr;
+            return Master.DataBase.ExecuteCommand(command, parameters, 1, DataBaseManager.TrasactSQLEnum.SELECT);
         }
 
         private string SelectMultipleNodes(HtmlAgilityPack.HtmlDocument doc, string crawler, string tag, string text_type = "text", string attributes = null)
         {
-            HtmlAgilityPack.HtmlNodeCollection nc1 = doc.DocumentNode.SelectNodes("//" + tag);
-            if (nc1 != null)
+            HtmlAgilityPack.HtmlNodeCollection nodes = doc.DocumentNode.SelectNodes("//" + tag);
+            if (nodes != null)
             {
-                foreach (HtmlAgilityPack.HtmlNode node in nc1)
+                foreach (HtmlAgilityPack.HtmlNode node in nodes)
                 {
                     // A text_type of "text" in any case gives InnerText; any other value gives raw
                     // InnerHtml.
@@ -248,9 +246,9 @@ namespace TORVIRIA
 
         private string SelectSingleNode(HtmlAgilityPack.HtmlDocument doc, string crawler, string tag, string text_type = "text")
         {
-            HtmlAgilityPack.HtmlNode nc1 = doc.DocumentNode.SelectSingleNode("//" + tag);
+            HtmlAgilityPack.HtmlNode node = doc.DocumentNode.SelectSingleNode("//" + tag);
             // The title is added without a leading space because it is the first text collected.
-            if (nc1 != null) crawler += (text_type.ToLower() == "text") ? nc1.InnerText : nc1.InnerHtml;
+            if (node != null) crawler += (text_type.ToLower() == "text") ? node.InnerText : node.InnerHtml;
 
             return crawler;
         }
