@@ -332,7 +332,7 @@ namespace TORVIRIA
             * Increment (1)
             * Decrement (2)
             * */
-        public bool AddCart(Product newProduct, int numberOfPurchases, int type = 0)
+        public bool AddCart(Product newProduct, int numberOfPurchases, int type = (int)InputType.INSERT)
         {
             string[] cc = CheckCart(newProduct);
             // A product not yet in the cart is appended, capped at max, for both insert and
@@ -368,13 +368,13 @@ namespace TORVIRIA
         private void InsertProduct(string[] myArray, int numberOfPurchases)
         {
             if (numberOfPurchases > max) numberOfPurchases = max;
-            int s = System.Convert.ToInt32(myArray[1].ToString());
+            int s = System.Convert.ToInt32(myArray[1]);
             Qty[s] = numberOfPurchases.ToString();
         }
 
         private void IncrementProduct(string[] myArray, int numberOfPurchases)
         {
-            int s = System.Convert.ToInt32(myArray[1].ToString());
+            int s = System.Convert.ToInt32(myArray[1]);
             int q = System.Convert.ToInt32(Qty[s].ToString());
             q += numberOfPurchases;
             if (q > max) q = max;
@@ -383,7 +383,7 @@ namespace TORVIRIA
 
         private void DecrementProduct(string[] myArray, int numberOfPurchases, Product newProduct)
         {
-            int s = System.Convert.ToInt32(myArray[1].ToString());
+            int s = System.Convert.ToInt32(myArray[1]);
             int q = System.Convert.ToInt32(Qty[s].ToString());
 
             q -= numberOfPurchases;
@@ -396,7 +396,7 @@ namespace TORVIRIA
         {
             string[] cc = CheckCart(oldProduct);
             if (cc[0] == "false") return false;
-            int pos = System.Convert.ToInt32(cc[1].ToString());
+            int pos = System.Convert.ToInt32(cc[1]);
             // Products and quantities are parallel lists, so both lose the same index to stay
             // aligned.
             myProduct.RemoveAt(pos);
