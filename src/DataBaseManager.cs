@@ -40,13 +40,11 @@ namespace TORVIRIA
                 EXCMD.Add_errorStack(new CommandError(CommandResponse.ReturnCodeEnum.DB_CONNECTFAILED, "Unable to connect to Server. Table to connect was not provided."));
                 return EXCMD;
             }
-            string PlaceHolder = "";
-            string placeHolder2 = "";
-            List<String[,]> myList = new List<string[,]>();
+            string commandText = "";
+            string paramList = "";
             // Sized for SET values plus WHERE values, so UPDATE can hold both in one array; INSERT
             // and DELETE replace it with their own arrays.
             string[,] ParamPlaceholder = new string[param.GetLength(0) + (clause_value==null?0:clause_value.GetLength(0)), 3];
-            CommandResponse Response = new CommandResponse();
             // use switch statement to execute corresponding command
             switch (transact_sql)
             {
@@ -65,13 +63,13 @@ namespace TORVIRIA
                         {
                             // Each param row is {name, value, type code}; names are joined like
                             // "@a,@b" and used as the VALUES list.
-                            placeHolder2 = placeHolder2 + (i == 0 ? "" : ",") + param[i, 0]; // Concatenation of Param Array.
+                            paramList = paramList + (i == 0 ? "" : ",") + param[i, 0]; // Concatenation of Param Array.
                         }
                     }
                     ParamPlaceholder = param; // Assiging param to this string array.
                     // Column names come from the parameter names with "@" removed, e.g.
                     // "@Name,@Qty" gives "INSERT INTO T(Name,Qty) VALUES(@Name,@Qty)".
-                    PlaceHolder = "INSERT INTO " + table_name + "(" + placeHolder2.Replace("@", "") + ") VALUES(" + placeHolder2 + ")";
+                    commandText = "INSERT INTO " + table_name + "(" + paramList.Replace("@", "") + ") VALUES(" + paramList + ")";
                     break;
                 case TrasactSQLEnum.UPDATE:
                     if (param.GetLength(0) > 0)
@@ -79,7 +77,7 @@ namespace TORVIRIA
                         for (int i = 0; i < param.GetLength(0); i++)
                         {
                             // Builds "Col=@Col" pairs, e.g. "@Qty" gives "Qty=@Qty".
-                            placeHolder2 = placeHolder2 + (i == 0 ? "" : ",") + param[i, 0].Replace("@", "") + "=" + param[i, 0];
+                            paramList = paramList + (i == 0 ? "" : ",") + param[i, 0].Replace("@", "") + "=" + param[i, 0];
                         }
                     }
                     int v_x = 0;
@@ -105,12 +103,12 @@ namespace TORVIRIA
                     }
                     // This puts Paramplaceholder concatenates it 
                     // with other SQL command required to perform that action.
-                    PlaceHolder = "UPDATE " + table_name + " SET " + placeHolder2 + " " + clause;
+                    commandText = "UPDATE " + table_name + " SET " + paramList + " " + clause;
                     break;
                 case TrasactSQLEnum.DELETE:
                     // DELETE binds only the clause values; a clause without values binds none.
                     ParamPlaceholder = clause_value ?? new string[0, 3]; // Assiging param to this string array.
-                    PlaceHolder = "DELETE FROM " + table_name + " " + clause;
+                    commandText = "DELETE FROM " + table_name + " " + clause;
                     break;
                 default:
                     EXCMD = new CommandResponse(CommandResponse.ReturnCodeEnum.DB_INVSQLCOMMAND, CommandResponse.StatusCodeEnum.STAT_INVCOMMAND);
@@ -118,8 +116,7 @@ namespace TORVIRIA
                     return EXCMD;
             }
             // Parameter count comes from the chosen array's row count, so every row gets bound.
-            Response = ExecuteCommand(PlaceHolder, ParamPlaceholder, ParamPlaceholder.GetLength(0), transact_sql);
-            return Response;
+            return ExecuteCommand(commandText, ParamPlaceholder, ParamPlaceholder.GetLength(0), transact_sql);
         }
 
         //This function executes a single command and returns back a response to the 
