@@ -6,12 +6,12 @@ namespace TORVIRIA
 {
     public class hashManager : SecurityManager
     {
-        private SHA1Managed haser;
-        private SHA512Managed haser512;
+        private SHA1Managed hasher;
+        private SHA512Managed hasher512;
         public hashManager()
         {
-            haser = new SHA1Managed();
-            haser512 = new SHA512Managed();
+            hasher = new SHA1Managed();
+            hasher512 = new SHA512Managed();
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace TORVIRIA
                 return null;
             byte[] rawHash;
             // Master.Hash is shared by every request, and a hash object can't run two hashes at once.
-            lock (haser) rawHash = haser.ComputeHash(GetByteArray(password));
+            lock (hasher) rawHash = hasher.ComputeHash(GetByteArray(password));
             return System.Convert.ToBase64String(rawHash, 0, rawHash.Length);
         }
 
@@ -33,7 +33,7 @@ namespace TORVIRIA
         {
             if (sourceData == null)
                 return null;
-            lock (haser512) return System.Convert.ToBase64String(haser512.ComputeHash(GetByteArray(sourceData)));
+            lock (hasher512) return System.Convert.ToBase64String(hasher512.ComputeHash(GetByteArray(sourceData)));
         }
     } 
 }
