@@ -1,4 +1,4 @@
--- Tables for the database jobs: records, written by DataBaseManager.ExpressCommand and searched by
+-- Tables that the library reads and writes: records, written by DataBaseManager.ExpressCommand and searched by
 -- SearchEngine.ConductSearch, and suggestions, filled by SearchEngine.CollectSuggestions and read
 -- by SearchEngine.AutoCompleteSuggestions.
 CREATE TABLE IF NOT EXISTS records (
